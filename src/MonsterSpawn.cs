@@ -11,8 +11,8 @@ public class MonsterSpawn : MonoBehaviour
     [SerializeField]
     int maxNum;
     /// <summary>
-    /// Static, so Monster can decrement it on death. It is shared by every spawner and keeps its
-    /// value across scene loads.
+    /// Static, so Monster can decrement it on death. It is shared by every spawner; each battle's
+    /// spawner starts it from zero.
     /// </summary>
     public static int num = 0;
     [SerializeField]
@@ -20,6 +20,11 @@ public class MonsterSpawn : MonoBehaviour
     [SerializeField]
     float summonTime;
     float lastTime;
+
+    private void Start()
+    {
+        num = 0;
+    }
 
     /// <summary>
     /// The slot is counted before the delayed spawn, so pending spawns count toward maxNum and
