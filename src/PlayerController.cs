@@ -69,6 +69,7 @@ public class PlayerController : MonoBehaviour
     {
         onPlayerMove();
         playerPressKey();
+        playerIsDefenseJudge();
         gravitySystem();
         
     }
