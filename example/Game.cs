@@ -175,7 +175,7 @@ public static class Game
             "wayPoints", new List<Transform> { Point("Waypoint", -1, 1, 4).transform, Point("Waypoint", 1, 1, -4).transform });
         monster.SetActive(false);
         Engine.Set(spawner.AddComponent<MonsterSpawn>(), "maxNum", 2, "monster", monster, "summonTime", 4f,
-            "spawnList", new List<GameObject> { Point("Spawn on the line of fire", 0, 1, 0), Point("Spawn", 0, 1, 4) });
+            "spawnList", new List<GameObject> { Point("Spawn on the line of fire", 0, 1, 0), Point("Spawn", 0, 1, 2) });
     }
 
     /// <summary>

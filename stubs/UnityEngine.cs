@@ -160,8 +160,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random random = new();
-        public static void InitState(int seed) => random = new System.Random(seed);
+        static readonly System.Random random = new();
         public static int Range(int minInclusive, int maxExclusive) => random.Next(minInclusive, maxExclusive);
     }
 

@@ -193,7 +193,7 @@ public class GameTests
         Assert.Empty(Engine.Find<Monster>());
         Game.Run("20");
         Assert.Equal(2, Engine.Find<Monster>().Count);
-        Assert.All(Engine.Find<Monster>(), m => Assert.Contains(At(m), new[] { "(0.00, 1.00, 0.00)", "(0.00, 1.00, 4.00)" }));
+        Assert.All(Engine.Find<Monster>(), m => Assert.Contains(At(m), new[] { "(0.00, 1.00, 0.00)", "(0.00, 1.00, 2.00)" }));
         string[] before = Engine.Find<Monster>().Select(At).ToArray();
         Game.Run("60");
         Assert.NotEqual(before, Engine.Find<Monster>().Select(At).ToArray());
