@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -55,7 +56,7 @@ public static class Game
         {
             if (int.TryParse(word, out int count)) frames = count;
             else if (Enum.TryParse(word, out KeyCode key)) keys.Add(key);
-            else if (buttons != null && typeof(ButtonManager).GetMethod(word) != null) typeof(ButtonManager).GetMethod(word).Invoke(buttons, null);
+            else if (buttons != null && typeof(ButtonManager).GetMethod(word) is MethodInfo click) click.Invoke(buttons, null);
             else Console.WriteLine($"nothing here answers to {word}");
         }
         Engine.ReleaseKeys();
