@@ -12,7 +12,7 @@ namespace UnityEngine
     public static class Engine
     {
         /// <summary>The scenes by build index: each builds its objects.</summary>
-        public static List<Action> scenes = new();
+        static List<Action> scenes = new();
         public static int scene { get; private set; }
         public static bool quit;
         internal static List<GameObject> objects = new();

@@ -211,7 +211,11 @@ namespace UnityEngine
         public bool isTrigger;
         internal Vector3 min => transform.position + center - size * 0.5f;
         internal Vector3 max => transform.position + center + size * 0.5f;
-        internal bool Overlaps(Collider other) => Enumerable.Range(0, 3).All(i => min[i] < other.max[i] && other.min[i] < max[i]);
+        internal bool Overlaps(Collider other)
+        {
+            Vector3 low = min, high = max, otherLow = other.min, otherHigh = other.max;
+            return Enumerable.Range(0, 3).All(i => low[i] < otherHigh[i] && otherLow[i] < high[i]);
+        }
     }
 
     public class CharacterController : Collider
