@@ -31,6 +31,9 @@ public class Monster : MonoBehaviour
     bool isMoving = true;
     bool isDead = false;
     bool isIn = false;
+    bool isWaiting = false;
+    IEnumerator damageRoutine;
+    PlayerController damagedPlayer;
     // Start is called before the first frame update
     void Start()
     {
@@ -91,7 +94,7 @@ public class Monster : MonoBehaviour
         {
             currentWaypointIndex = UnityEngine.Random.Range(0, wayPoints.Count);
             Debug.Log(currentWaypointIndex);
-            if (!isIn)
+            if (!isIn && !isWaiting)
             {
                 StartCoroutine(waitToRunIenumerator());
             }
@@ -121,7 +124,9 @@ public class Monster : MonoBehaviour
             if (!isIn)
             {
                 isIn = true;
-                StartCoroutine(damagePlayer(pc));
+                damagedPlayer = pc;
+                damageRoutine = damagePlayer(pc);
+                StartCoroutine(damageRoutine);
             }
         }
         else
@@ -130,7 +135,8 @@ public class Monster : MonoBehaviour
         }
     }
     /// <summary>
-    /// Lands one hit 0.4 s after contact. Clearing isIn then ends the loop.
+    /// Lands one hit 0.4 s after contact. Clearing isIn then ends the loop. The player leaving
+    /// first stops it.
     /// </summary>
     IEnumerator damagePlayer(PlayerController pc)
     {
@@ -146,19 +152,23 @@ public class Monster : MonoBehaviour
         if(other.tag=="Player")
         {
             PlayerController pc = other.GetComponent<PlayerController>();
-            StopCoroutine(damagePlayer(pc));
+            if (pc == damagedPlayer)
+            {
+                StopCoroutine(damageRoutine);
+                isIn = false;
+            }
         }
 
     }
 
     /// <summary>
-    /// isIn is held for the whole pause, so only one wait runs at a time.
+    /// isWaiting is held for the whole pause, so only one wait runs at a time.
     /// </summary>
     IEnumerator waitToRunIenumerator()
     {
-        isIn = true;
+        isWaiting = true;
         yield return new WaitForSeconds(1f);
         isMoving = true;
-        isIn = false;
+        isWaiting = false;
     }
 }

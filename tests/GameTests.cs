@@ -197,10 +197,19 @@ public class GameTests
         string[] before = Engine.Find<Monster>().Select(At).ToArray();
         Game.Run("60");
         Assert.NotEqual(before, Engine.Find<Monster>().Select(At).ToArray());
-        Engine.Find<Monster>()[0].transform.position = Game.playerOne.transform.position;
+        Monster monster = Engine.Find<Monster>()[0];
+        monster.transform.position = Game.playerOne.transform.position;
         Game.Run("15");
         Assert.Equal(1, Game.bars[0].value);
         Game.Run("10");
+        Assert.Equal(0.8f, Game.bars[0].value, 4);
+        Vector3 away = new Vector3(0, 1, -20);
+        monster.transform.position = away;
+        Game.Run("");
+        monster.transform.position = Game.playerOne.transform.position;
+        Game.Run("10");
+        monster.transform.position = away;
+        Game.Run("30");
         Assert.Equal(0.8f, Game.bars[0].value, 4);
     }
 
