@@ -107,14 +107,14 @@ public class PlayerController : MonoBehaviour
         if (playerIsDead) return;
         if (playerNum == 1)
         {
-            Vector2 playerTwoMoveNormalize = InputSystem.instance.getPlayerOne_Move_Normalize();
-             Vector3 move= new Vector3(-playerTwoMoveNormalize.x, 0, -playerTwoMoveNormalize.y);
+            Vector2 playerOneMoveNormalize = InputSystem.instance.getPlayerOne_Move_Normalize();
+             Vector3 move= new Vector3(-playerOneMoveNormalize.x, 0, -playerOneMoveNormalize.y);
             characterController.Move(move*moveSpeed* Time.deltaTime);
         }
         else
         {
-            Vector2 playerOneMoveNormalize = InputSystem.instance.getPlayerTow_Move_Normalize();
-            Vector3 move = new Vector3(-playerOneMoveNormalize.x, 0, -playerOneMoveNormalize.y);
+            Vector2 playerTwoMoveNormalize = InputSystem.instance.getPlayerTow_Move_Normalize();
+            Vector3 move = new Vector3(-playerTwoMoveNormalize.x, 0, -playerTwoMoveNormalize.y);
             characterController.Move(move * moveSpeed * Time.deltaTime*trapedSpeed);
 
         }
