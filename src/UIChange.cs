@@ -30,15 +30,15 @@ public class UIChange : MonoBehaviour
             playerTwoWeapon.sprite= change==1?Sworld: Gun;
     }
 
-    public void playerDamagedChange(int num , float heal, float maxHealth)
+    public void playerDamagedChange(int num , float health, float maxHealth)
     {
         if(num==1)
         {
             // The slider takes the health fraction: 30 of 100 gives 0.3. maxHealth must not be
             // zero.
-            playerOneHealth.value =heal/maxHealth;
+            playerOneHealth.value =health/maxHealth;
         }else
-            playerTwoHealth.value = heal/maxHealth;
+            playerTwoHealth.value = health/maxHealth;
     }
 
     public void playerPointChange(int num,int nowPoint, int maxPoint)
