@@ -20,15 +20,15 @@ public class Rifle : Weapon
 
     /// <summary>
     /// Rate-limited by this rifle's fireCD. The bullet spawns one unit ahead along the rifle's
-    /// forward but faces the firing object's forward.
+    /// forward but faces the fire position's forward.
     /// </summary>
-    public void Fire(GameObject usePlayer)
+    public void Fire(GameObject firePos)
     {
         if (Time.time < lastFire + fireCD) return;
         lastFire = Time.time;
         GameObject bullet=Instantiate(bulletPrefb,null);
-        bullet.transform.position = usePlayer.transform.position+transform.forward;
-        bullet.transform.forward = usePlayer.transform.forward;
+        bullet.transform.position = firePos.transform.position+transform.forward;
+        bullet.transform.forward = firePos.transform.forward;
 
     }
 
