@@ -167,7 +167,7 @@ public class Monster : MonoBehaviour
     IEnumerator waitToRunIenumerator()
     {
         isWaiting = true;
-        yield return new WaitForSeconds(1f);
+        yield return new WaitForSeconds(pauseDuration);
         isMoving = true;
         isWaiting = false;
     }
